@@ -201,6 +201,7 @@ namespace Dport_Lite
                 MessageBox.Show("Ensure that no other devices are using selected comPort(ie Hyperterminal).", "Tips for correction...", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 
                 MiniTerminal.globalRef.SetConnectButtonText("Connect");
+                MiniTerminal.globalRef.SetcbxCOMportEnable(true);
 
                 string myMsg = string.Format("Error opening my port: {0}", error.Message);
                 extConsole.globalRef.Error(myMsg, ": Open Port Error  :");
