@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Dport_Lite;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DportLite.Tests
+{
+    /// <summary>
+    /// Starts the program as Program.Main does, on a UI thread of its own, and runs a test in it.
+    /// </summary>
+    static class TheProgram
+    {
+        public static void Run(Action<Form1, MiniTerminal> test)
+        {
+            Exception failure = null;
+            Thread ui = new Thread(() =>
+            {
+                try
+                {
+                    using (Form1 form = new Form1())
+                    {
+                        form.Show();
+                        test(form, MiniTerminal.globalRef);
+                    }
+                }
+                catch (Exception e) { failure = e; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ui.Join();
+            if (failure != null) { ExceptionDispatchInfo.Capture(failure).Throw(); }
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        public static void Click(Control parent, string name)
+        {
+            Find<Button>(parent, name).PerformClick();
+        }
+
+        /// <summary>
+        /// Pumps messages until the condition holds, so calls that Invoke from the serial thread return.
+        /// </summary>
+        public static void WaitFor(Func<bool> condition, int milliseconds = 5000)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(clock.ElapsedMilliseconds < milliseconds, "Timed out waiting");
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+    }
+}
