@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Dport_Lite;
 using Xunit;
 
@@ -18,6 +20,9 @@ namespace DportLite.Tests
     {
         public static void Run(Action<Form1, MiniTerminal> test)
         {
+            // A new process starts with these unset; the tests share one.
+            GlobalClass.hexMode = GlobalClass.logging = GlobalClass.LogAll = false;
+            GlobalClass.LoggedItems = new string[0];
             Exception failure = null;
             Thread ui = new Thread(() =>
             {
@@ -27,6 +32,7 @@ namespace DportLite.Tests
                     {
                         form.Show();
                         test(form, MiniTerminal.globalRef);
+                        form.Close();
                     }
                 }
                 catch (Exception e) { failure = e; }
@@ -35,6 +41,28 @@ namespace DportLite.Tests
             ui.Start();
             ui.Join();
             if (failure != null) { ExceptionDispatchInfo.Capture(failure).Throw(); }
+        }
+
+        /// <summary>
+        /// Answers each dialog that opens while the action runs; returns their titles.
+        /// </summary>
+        public static List<string> Answering(Action<Form> answer, Action action)
+        {
+            List<string> titles = new List<string>();
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        titles.Add(dialog.Text);
+                        answer(dialog);
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return titles;
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
