@@ -29,10 +29,10 @@ namespace System.IO.Ports
 
         readonly List<byte> received = new List<byte>();
         readonly AutoResetEvent arrived = new AutoResetEvent(false);
-        volatile bool isOpen;
+        readonly ManualResetEvent readerStopped = new ManualResetEvent(true);
+        volatile bool isOpen, stopping;
         int fd = -1;
         long consumed;
-        Thread reader;
 
         public string PortName { get; set; }
         public int BaudRate { get; set; } = 9600;
@@ -60,20 +60,25 @@ namespace System.IO.Ports
             fd = open(PortName, O_RDWR | O_NOCTTY);
             if (fd < 0) { throw new IOException(string.Format("The port '{0}' cannot be opened (errno {1}).", PortName, Marshal.GetLastWin32Error())); }
             isOpen = true;
-            reader = new Thread(ReadDevice) { IsBackground = true };
-            reader.Start();
+            stopping = false;
+            readerStopped.Reset();
+            new Thread(ReadDevice) { IsBackground = true }.Start();
             new Thread(RaiseDataReceived) { IsBackground = true }.Start();
         }
 
         public void Close()
         {
-            if (!isOpen) { return; }
-            isOpen = false;
-            // The reader stops before the device is closed, so no later port of the same device
-            // loses data to it.
-            reader.Join();
-            close(fd);
-            fd = -1;
+            lock (readerStopped)
+            {
+                if (!isOpen) { return; }
+                // The reader stops before the device is closed, so no later port of the same
+                // device loses data to it.
+                stopping = true;
+                readerStopped.WaitOne();
+                close(fd);
+                fd = -1;
+                isOpen = false;
+            }
         }
 
         public void Dispose() { Close(); }
@@ -152,10 +157,10 @@ namespace System.IO.Ports
         {
             byte[] chunk = new byte[4096];
             PollFd pollFd = new PollFd { fd = fd, events = POLLIN };
-            while (isOpen)
+            while (!stopping)
             {
                 // The short wait lets Close stop this thread; read is only called with data ready.
-                if (poll(ref pollFd, 1, 50) <= 0 || !isOpen) { continue; }
+                if (poll(ref pollFd, 1, 50) <= 0 || stopping) { continue; }
                 int n = (int)read(fd, chunk, (IntPtr)chunk.Length);
                 if (n <= 0) { Thread.Sleep(50); continue; }
                 lock (received)
@@ -165,11 +170,12 @@ namespace System.IO.Ports
                 }
                 arrived.Set();
             }
+            readerStopped.Set();
         }
 
         void RaiseDataReceived()
         {
-            while (isOpen)
+            while (!stopping)
             {
                 if (!arrived.WaitOne(100)) { continue; }
                 // Raised again while bytes remain and the handler keeps taking them.
@@ -180,7 +186,7 @@ namespace System.IO.Ports
                     SerialDataReceivedEventHandler handler = DataReceived;
                     int waiting;
                     lock (received) { waiting = received.Count; }
-                    if (!isOpen || handler == null || waiting < ReceivedBytesThreshold) { break; }
+                    if (stopping || handler == null || waiting < ReceivedBytesThreshold) { break; }
                     handler(this, new SerialDataReceivedEventArgs());
                 } while (Interlocked.Read(ref consumed) != before);
             }
