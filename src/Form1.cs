@@ -27,6 +27,9 @@ namespace Dport_Lite
 
             console = new extConsole();
             console.SHOWconsole = this;
+            // Its window is made now, on this thread, so entries written from the serial thread
+            // before the console is first shown are marshalled here.
+            _ = console.Handle;
             quickHelp = new QuickHelp();
             quickHelp.HelpForm = this;
         }
