@@ -72,9 +72,9 @@ namespace DportLite.Tests
             Run((form, terminal) =>
             {
                 Find<ComboBox>(terminal, "cbxCOMport").Text = "/tmp/dport-no-such-port";
-                var titles = Answering(box => box.DialogResult = DialogResult.OK, () => Click(terminal, "btnConnect"));
+                var messages = Answering(Ok, () => Click(terminal, "btnConnect"));
 
-                Assert.Equal(new[] { "SerialPort.Open()", "Tips for correction..." }, titles);
+                Assert.Equal(new[] { "/tmp/dport-no-such-port cannot be opened", "Ensure that no other devices are using selected comPort(ie Hyperterminal)." }, messages);
                 Assert.Contains("error,: Open Port Error  :", extConsole.globalRef.rtfConsole.Text);
                 Assert.Equal("Connect", Find<Button>(terminal, "btnConnect").Text);
                 Assert.True(Find<ComboBox>(terminal, "cbxCOMport").Enabled);
@@ -163,6 +163,7 @@ namespace DportLite.Tests
                 var first = SerialRoutines.globalRef.comPort;
                 Click(terminal, "btnConnect");
                 WaitFor(() => !first.IsOpen);
+                System.Threading.Thread.Sleep(200);   // a moment later, as a user would
                 Assert.Equal("Connect", Find<Button>(terminal, "btnConnect").Text);
                 Assert.False(Find<Button>(terminal, "btnSend").Enabled);
                 Assert.True(Find<ComboBox>(terminal, "cbxCOMport").Enabled);

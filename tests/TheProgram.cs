@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -44,7 +45,7 @@ namespace DportLite.Tests
         }
 
         /// <summary>
-        /// Answers each dialog that opens while the action runs; returns their titles.
+        /// Answers each dialog that opens while the action runs; returns their messages or titles.
         /// </summary>
         public static List<string> Answering(Action<Form> answer, Action action)
         {
@@ -55,7 +56,9 @@ namespace DportLite.Tests
                 {
                     foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                     {
-                        titles.Add(dialog.Text);
+                        // Mono's message box keeps its text in this field; other dialogs give their title.
+                        FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        titles.Add(message != null ? (string)message.GetValue(dialog) : dialog.Text);
                         answer(dialog);
                     }
                 };
@@ -63,6 +66,11 @@ namespace DportLite.Tests
                 action();
             }
             return titles;
+        }
+
+        public static void Ok(Form dialog)
+        {
+            dialog.DialogResult = DialogResult.OK;
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
