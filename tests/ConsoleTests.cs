@@ -22,7 +22,10 @@ namespace DportLite.Tests
                 console.Error("entry", ": Test :");
                 Click(console, "btnClearConsole");
                 Assert.Equal("", console.rtfConsole.Text);
+                toggle.Checked = false;
+                Assert.False(console.Visible);
 
+                toggle.Checked = true;
                 console.Close();
                 Assert.False(console.Visible);
                 Assert.False(console.IsDisposed);
@@ -34,7 +37,7 @@ namespace DportLite.Tests
                 Assert.False(console.Visible);
             });
         }
-    
+
         [Fact]
         public void AnErrorOnTheSerialThreadIsEnteredBeforeTheConsoleWasShown()
         {
@@ -51,7 +54,7 @@ namespace DportLite.Tests
                 });
             }
         }
-    
+
         static extConsole ShownConsole(MiniTerminal terminal)
         {
             Find<CheckBox>(terminal, "cbxConsole").Checked = true;

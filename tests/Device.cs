@@ -40,6 +40,7 @@ namespace DportLite.Tests
         {
             socat.Kill();
             socat.WaitForExit();
+            File.Delete(Port);
         }
     }
 }
