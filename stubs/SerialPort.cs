@@ -56,7 +56,6 @@ namespace System.IO.Ports
 
         public void Open()
         {
-            if (isOpen) { throw new InvalidOperationException("The port is already open."); }
             fd = open(PortName, O_RDWR | O_NOCTTY);
             if (fd < 0) { throw new IOException(string.Format("The port '{0}' cannot be opened (errno {1}).", PortName, Marshal.GetLastWin32Error())); }
             isOpen = true;
