@@ -41,18 +41,13 @@ namespace DportLite.Tests
         [Fact]
         public void AnErrorOnTheSerialThreadIsEnteredBeforeTheConsoleWasShown()
         {
-            using (Device device = new Device())
+            Connected((terminal, device) =>
             {
-                Run((form, terminal) =>
-                {
-                    Find<ComboBox>(terminal, "cbxCOMport").Text = device.Port;
-                    Click(terminal, "btnConnect");
-                    device.Send("no line end");
-                    WaitFor(() => extConsole.globalRef.rtfConsole.Text.Contains(",error,: Send Data Error  :,"), 8000);
-                    Find<CheckBox>(terminal, "cbxConsole").Checked = true;
-                    Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d,error,: Send Data Error  :,", extConsole.globalRef.rtfConsole.Text);
-                });
-            }
+                device.Send("no line end");
+                WaitFor(() => extConsole.globalRef.rtfConsole.Text.Contains(",error,: Send Data Error  :,"), 8000);
+                Find<CheckBox>(terminal, "cbxConsole").Checked = true;
+                Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d,error,: Send Data Error  :,", extConsole.globalRef.rtfConsole.Text);
+            });
         }
 
         static extConsole ShownConsole(MiniTerminal terminal)

@@ -11,22 +11,6 @@ namespace DportLite.Tests
 {
     public class SerialTests
     {
-        /// <summary>
-        /// Starts the program, picks the device's port and connects, as a user does.
-        /// </summary>
-        static void Connected(Action<MiniTerminal, Device> test)
-        {
-            using (Device device = new Device())
-            {
-                Run((form, terminal) =>
-                {
-                    Find<ComboBox>(terminal, "cbxCOMport").Text = device.Port;
-                    Click(terminal, "btnConnect");
-                    test(terminal, device);
-                });
-            }
-        }
-
         static string Terminal(MiniTerminal terminal)
         {
             return Find<RichTextBox>(terminal, "rtbTerminal").Text;
@@ -86,8 +70,7 @@ namespace DportLite.Tests
         {
             Connected((terminal, device) =>
             {
-                device.Send("$GPGGA,123519,4807.038,N\r\nABCDE123\r\n");
-                WaitFor(() => Terminal(terminal).Contains("ABCDE123"));
+                ReceiveAndShow(terminal, device, "$GPGGA,123519,4807.038,N\r\nABCDE123\r\n", "ABCDE123");
                 Application.DoEvents();
                 Assert.Equal(1, Count(Terminal(terminal), "$GPGGA,123519,4807.038,N"));
                 Assert.Equal(1, Count(Terminal(terminal), "ABCDE123"));

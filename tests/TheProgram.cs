@@ -45,6 +45,22 @@ namespace DportLite.Tests
         }
 
         /// <summary>
+        /// Starts the program, picks the device's port and connects, as a user does.
+        /// </summary>
+        public static void Connected(Action<MiniTerminal, Device> test)
+        {
+            using (Device device = new Device())
+            {
+                Run((form, terminal) =>
+                {
+                    Find<ComboBox>(terminal, "cbxCOMport").Text = device.Port;
+                    Click(terminal, "btnConnect");
+                    test(terminal, device);
+                });
+            }
+        }
+
+        /// <summary>
         /// Answers each dialog that opens while the action runs; returns their messages or titles.
         /// </summary>
         public static List<string> Answering(Action<Form> answer, Action action)
