@@ -56,18 +56,22 @@ namespace Dport_Lite
                 {
                     if (myComPort.IsOpen == true)
                     {
-                        dareceived = myComPort.ReadLine();
-                        // Blank lines are dropped here, so ProcessIncoming never receives an empty
-                        // string; its Substring(0, 1) depends on this.
-                        if (string.IsNullOrWhiteSpace(dareceived))
-                        { return; }
-
-                        if (NewSerialDataRecieved != null)
+                        // One event can follow several lines, so lines are read while bytes wait.
+                        while (myComPort.IsOpen && myComPort.BytesToRead > 0)
                         {
-                            // Constructing SerialDataEventArgs is what pushes the line to the
-                            // terminal and log, so a line goes nowhere unless at least one handler
-                            // is subscribed.
-                            NewSerialDataRecieved(this, new SerialDataEventArgs(dareceived));
+                            dareceived = myComPort.ReadLine();
+                            // Blank lines are dropped here, so ProcessIncoming never receives an empty
+                            // string; its Substring(0, 1) depends on this.
+                            if (string.IsNullOrWhiteSpace(dareceived))
+                            { continue; }
+
+                            if (NewSerialDataRecieved != null)
+                            {
+                                // Constructing SerialDataEventArgs is what pushes the line to the
+                                // terminal and log, so a line goes nowhere unless at least one handler
+                                // is subscribed.
+                                NewSerialDataRecieved(this, new SerialDataEventArgs(dareceived));
+                            }
                         }
                     }
                     else
@@ -114,7 +118,8 @@ namespace Dport_Lite
             {
                 int bytesToRead = comPort.BytesToRead;
                 Byte[] buffer = new Byte[bytesToRead];
-                comPort.Read(buffer, 0, bytesToRead);   //  this gets everything as a byte array
+                int bytesRead = comPort.Read(buffer, 0, bytesToRead);   //  this gets everything as a byte array
+                Array.Resize(ref buffer, bytesRead);
 
                 // The buffer has already been drained, so bytes arriving while BTerminal is false
                 // are discarded rather than shown later.
@@ -305,9 +310,11 @@ namespace Dport_Lite
 
             { 
                 if (GlobalClass.DevelopMode) { Console.WriteLine("Made it to Threaded Close part..."); }
-                // If the port is already closed, it is neither closed again nor disposed.
-                if (comPort.IsOpen) 
-                { System.Threading.Thread.Sleep(3000); comPort.Close(); comPort.Dispose(); } 
+                // If the port is already closed, it is neither closed again nor disposed. The port
+                // is taken first, so a reconnect during the wait keeps its new port.
+                SerialPort closingPort = comPort;
+                if (closingPort.IsOpen) 
+                { System.Threading.Thread.Sleep(3000); closingPort.Close(); closingPort.Dispose(); } 
             }
             catch (Exception x)
             {

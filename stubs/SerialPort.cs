@@ -32,7 +32,6 @@ namespace System.IO.Ports
         readonly ManualResetEvent readerStopped = new ManualResetEvent(true);
         volatile bool isOpen, stopping;
         int fd = -1;
-        long consumed;
 
         public string PortName { get; set; }
         public int BaudRate { get; set; } = 9600;
@@ -149,7 +148,6 @@ namespace System.IO.Ports
         void Take(int count)
         {
             received.RemoveRange(0, count);
-            Interlocked.Add(ref consumed, count);
         }
 
         void ReadDevice()
@@ -176,18 +174,13 @@ namespace System.IO.Ports
         {
             while (!stopping)
             {
+                // Raised once for each arrival, as a real port does; bytes the handler leaves wait
+                // for the next arrival.
                 if (!arrived.WaitOne(100)) { continue; }
-                // Raised again while bytes remain and the handler keeps taking them.
-                long before;
-                do
-                {
-                    before = Interlocked.Read(ref consumed);
-                    SerialDataReceivedEventHandler handler = DataReceived;
-                    int waiting;
-                    lock (received) { waiting = received.Count; }
-                    if (stopping || handler == null || waiting < ReceivedBytesThreshold) { break; }
-                    handler(this, new SerialDataReceivedEventArgs());
-                } while (Interlocked.Read(ref consumed) != before);
+                SerialDataReceivedEventHandler handler = DataReceived;
+                int waiting;
+                lock (received) { waiting = received.Count; }
+                if (!stopping && handler != null && waiting >= ReceivedBytesThreshold) { handler(this, new SerialDataReceivedEventArgs()); }
             }
         }
     }
