@@ -28,10 +28,12 @@ namespace Dport_Lite
         }
 
         /// <summary>
-        /// Hiding instead of closing keeps the instance behind globalRef valid.
+        /// Hiding instead of closing keeps the instance behind globalRef valid. Only the user's
+        /// close is turned into a hide, so application exit and shutdown are not held up.
         /// </summary>
         void QuickHelp_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) { return; }
             this.Hide();
             e.Cancel = true;
         }

@@ -41,11 +41,12 @@ namespace Dport_Lite
         }
 		
 		/// <summary>
-		/// Cancelling the close and hiding keeps this instance reusable, so Close() on this form
-		/// only ever hides it.
+		/// Cancelling the user's close and hiding keeps this instance reusable, so Close() on this
+		/// form only hides it; application exit and shutdown still close it.
 		/// </summary>
 		void extConsole_FormClosing(object sender, FormClosingEventArgs e)
 		{
+            if (e.CloseReason != CloseReason.UserClosing) { return; }
             MiniTerminal.globalRef.EnableConsoleButton(false);
             this.Hide();
             e.Cancel = true;

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using Dport_Lite;
@@ -38,6 +39,19 @@ namespace DportLite.Tests
                 Assert.False(help.IsDisposed);
                 Click(terminal, "btnHelp");
                 Assert.True(help.Visible);
+            });
+        }
+
+        [Fact]
+        public void TheProgramCanExitWhileHelpAndTheConsoleAreOpen()
+        {
+            Run((form, terminal) =>
+            {
+                Click(terminal, "btnHelp");
+                Find<CheckBox>(terminal, "cbxConsole").Checked = true;
+                CancelEventArgs exit = new CancelEventArgs();
+                Application.Exit(exit);
+                Assert.False(exit.Cancel);
             });
         }
     }
