@@ -184,10 +184,12 @@ namespace Dport_Lite
 
         private void btnSendEmail_Click(object sender, EventArgs e)
         {
+            SmtpClient client = null;
+            MailMessage mailMsg = null;
             try
             {
-                SmtpClient client = new SmtpClient("mail.support-desk.example");
-                MailMessage mailMsg = new MailMessage(tbxEmailAddress.Text, "support@support-desk.example");
+                client = new SmtpClient("mail.support-desk.example");
+                mailMsg = new MailMessage(tbxEmailAddress.Text, "support@support-desk.example");
                 mailMsg.Subject = tbxSubj.Text;
 
                 // Attach the config file if one was selected, otherwise note that none was attached.
@@ -230,6 +232,12 @@ namespace Dport_Lite
             catch (Exception ex)
             {
                 MessageBox.Show("Cannot send message: " + ex.Message);
+            }
+            finally
+            {
+                // Disposing the attachments closes their files.
+                if (mailMsg != null) { mailMsg.Attachments.Dispose(); mailMsg.Dispose(); }
+                if (client != null) { client.Dispose(); }
             }
         }
 
