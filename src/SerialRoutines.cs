@@ -76,7 +76,7 @@ namespace Dport_Lite
                     }
                     else
                     {
-                        string strErrorMsg = "Failed to read from " + (sender as SerialPort).PortName + " because it is not open.";
+                        string strErrorMsg = "Failed to read from " + myComPort.PortName + " because it is not open.";
                         extConsole.globalRef.Error(strErrorMsg, ": DataReceived not Opened Error  :");
                     }
                 }
@@ -330,9 +330,8 @@ namespace Dport_Lite
 
         #endregion
 
-        public void ProcessIncoming(string HexChar)
+        public void ProcessIncoming(string recData)
         {
-            string recData = HexChar;
             MiniTerminal.globalRef.updateTerminal(recData + "\r\n");
 
             // this is the actual Data Logging routine... it starts the trap, gets the header and checks for OK to log...
@@ -345,19 +344,18 @@ namespace Dport_Lite
                 else
                 {
                     string hdr;
-                    string testStr = recData;
-                    if (testStr.Substring(0, 1) == "$")
+                    if (recData.Substring(0, 1) == "$")
                     {
-                        int x = testStr.IndexOf(",");
+                        int x = recData.IndexOf(",");
                         // "$GPGGA,123519" gives x = 6 and hdr = "GPGGA"; a sentence with no comma,
                         // such as "$GPRMC", keeps everything after the "$".
-                        hdr = x > 0 ? testStr.Substring(1, x - 1) : testStr.Substring(1);  //  this is the talker/GPS header item...
+                        hdr = x > 0 ? recData.Substring(1, x - 1) : recData.Substring(1);  //  this is the talker/GPS header item...
                     }
                     else
                     {
                         // "ABCDE123" gives "ABCDE"; a line shorter than five characters is used
                         // whole as its header.
-                        hdr = testStr.Length >= 5 ? testStr.Substring(0, 5) : testStr;  //  this is the MLRS header item...
+                        hdr = recData.Length >= 5 ? recData.Substring(0, 5) : recData;  //  this is the MLRS header item...
                         // else it's verbose and all the rest of the info is there for the MLRS...
                     }
                     // The line is saved once for every matching entry, so a header listed twice is
@@ -370,13 +368,13 @@ namespace Dport_Lite
             }
         }
 
-        public void ProcessIncomingHexData(string HexChar)
+        public void ProcessIncomingHexData(string hexData)
         {
             // Hex chunks ignore the logging flag and the header list; they are saved only when
             // LogAll is set.
-            if (GlobalClass.LogAll == true) { MiniTerminal.globalRef.DoSaving(HexChar); }
+            if (GlobalClass.LogAll == true) { MiniTerminal.globalRef.DoSaving(hexData); }
 
-            MiniTerminal.globalRef.updateTerminal(HexChar);
+            MiniTerminal.globalRef.updateTerminal(hexData);
         }
 
         public void Dispose()
