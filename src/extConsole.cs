@@ -109,8 +109,6 @@ namespace Dport_Lite
         {
             try
             {
-                string port = consoleSavePath;
-
                 if (cbxSaveConsole.CheckState == CheckState.Checked)
                 {
                     // Once the box holds 100,000 characters or more, the given text replaces the
@@ -118,7 +116,7 @@ namespace Dport_Lite
                     // appended to the box.
                     if (rtfConsole.Text.Length >= 100000)
                     {
-                        StreamWriter tw = new StreamWriter(port, false, Encoding.ASCII);
+                        StreamWriter tw = new StreamWriter(consoleSavePath, false, Encoding.ASCII);
                         tw.AutoFlush = false;
                         tw.Write(text);
                         tw.Flush();
@@ -193,7 +191,7 @@ namespace Dport_Lite
                 mailMsg.Subject = tbxSubj.Text;
 
                 // Attach the config file if one was selected, otherwise note that none was attached.
-                if (string.IsNullOrEmpty(lblConfigFile.Text.ToString()))
+                if (string.IsNullOrEmpty(lblConfigFile.Text))
                 {
                     // Appended to the console before the body is built, so this note reaches the
                     // email.
@@ -206,13 +204,13 @@ namespace Dport_Lite
                 }
 
                 // Attach the screenshot if one was taken, otherwise note that none was attached.
-                if (string.IsNullOrEmpty(lblScreenshot.Text.ToString()))
+                if (string.IsNullOrEmpty(lblScreenshot.Text))
                 {
                     rtfConsole.AppendText("Screenshot: No Screenshot File Attached!\r\n\r\n");
                 }
                 else
                 {
-                    Attachment attachPic = new Attachment(lblScreenshot.Text.ToString());
+                    Attachment attachPic = new Attachment(lblScreenshot.Text);
                     mailMsg.Attachments.Add(attachPic);
                 }
 
@@ -382,7 +380,7 @@ namespace Dport_Lite
                 // but not attached.
                 bitmap.Save(pathFile, ImageFormat.Jpeg);          
 
-                if (string.IsNullOrEmpty(lblScreenshot.Text.ToString()))
+                if (string.IsNullOrEmpty(lblScreenshot.Text))
                 {
                     lblScreenshot.Text = pathFile;
                 }
