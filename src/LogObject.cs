@@ -15,12 +15,11 @@ namespace Dport_Lite
             try
             {
                 System.DateTime dt = System.DateTime.Now;
-                string CmpFilePath = GlobalClass.SavedConfigPath;
                 // Day, abbreviated month name and four-digit year; the month name follows the
                 // current culture. Each calendar day gets its own folder.
                 string subDate = dt.ToString("ddMMMyyyy");
 
-                logFolder = CmpFilePath + "\\Dport Lite Log\\" + subDate;
+                logFolder = GlobalClass.SavedConfigPath + "\\Dport Lite Log\\" + subDate;
                 DirectoryInfo info = new DirectoryInfo(logFolder);
                 // Create also makes any missing parent folders, including "Dport Lite Log".
                 if (!info.Exists) { info.Create(); }
